@@ -16,7 +16,6 @@ using FollowTvShowApp.Model.Options;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Linq;
 
 namespace FollowTvShowApp.Adapter

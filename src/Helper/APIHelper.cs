@@ -6,6 +6,7 @@ namespace FollowTvShowApp.Helper
     using FollowTvShowApp.Model.Episodes;
     using FollowTvShowApp.Model.Following;
     using FollowTvShowApp.Model.Options;
+    using FollowTvShowApp.Model.Search;
     using FollowTvShowApp.Model.Seasons;
     using FollowTvShowApp.Model.Summary;
     using FollowTvShowApp.Model.TraktSync.GetWatched;
@@ -26,11 +27,21 @@ namespace FollowTvShowApp.Helper
 
     public class APIHelper
     {
-        private static IMyAPI myAPI = RestService.For<IMyAPI>("https://api.trakt.tv");
+        /// <summary>
+        /// The models name their JSON fields with Json.NET attributes, so the clients read and
+        /// write with Json.NET.
+        /// </summary>
+        private static RefitSettings refitSettings = new RefitSettings(new NewtonsoftJsonContentSerializer());
+        private static IMyAPI myAPI = RestService.For<IMyAPI>(Environment.GetEnvironmentVariable("TRAKT_API_URL") ?? "https://api.trakt.tv", refitSettings);
 
         public static async Task<List<Trending>> GetTrendsAsync()
         {
             return await myAPI.GetTrends();
+        }
+
+        public static async Task<List<Search>> GetShowAsync(string query)
+        {
+            return await myAPI.GetShow(query);
         }
 
         public static async Task<SummaryShow> GetSummaryAsync(int traktId)
@@ -434,7 +445,7 @@ namespace FollowTvShowApp.Helper
         public static async Task<string> GetImgPosterFanart(int showId)
         {
             // Artwork comes from a separate host, so a second Refit client is built on each call.
-            var myApi = RestService.For<IMyAPI>("http://webservice.fanart.tv");
+            var myApi = RestService.For<IMyAPI>(Environment.GetEnvironmentVariable("FANART_API_URL") ?? "http://webservice.fanart.tv", refitSettings);
             string imgUrl = "";
             // A zero TVDB id skips the request and returns an empty string.
             if (showId != 0)
@@ -473,7 +484,7 @@ namespace FollowTvShowApp.Helper
         /// </summary>
         public static async Task<string> GetImgBannerFanart(int showId)
         {
-            var myApi = RestService.For<IMyAPI>("http://webservice.fanart.tv");
+            var myApi = RestService.For<IMyAPI>(Environment.GetEnvironmentVariable("FANART_API_URL") ?? "http://webservice.fanart.tv", refitSettings);
             string imgUrl = string.Empty;
 
             await myApi.GetFanarts(showId).ContinueWith((get) =>

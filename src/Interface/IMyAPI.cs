@@ -3,7 +3,6 @@ using FollowTvShowApp.Model.FanartTv;
 using FollowTvShowApp.Model.Search;
 using FollowTvShowApp.Model.Seasons;
 using FollowTvShowApp.Model.Summary;
-using FollowTvShowApp.Model.EpisodeSummary;
 using FollowTvShowApp.Model.TraktSync.GetWatched;
 using FollowTvShowApp.Model.TraktSync.History;
 using FollowTvShowApp.Model.TraktToken;

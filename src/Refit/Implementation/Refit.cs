@@ -13,6 +13,16 @@ namespace Refit.Implementation {
 static class Generated
 {
     /// <summary>
+    /// Registers the client below with Refit when the assembly loads, so RestService.For finds it.
+    /// </summary>
+    [global::System.Runtime.CompilerServices.ModuleInitializer]
+    internal static void Initialize()
+    {
+        global::Refit.RestService.RegisterGeneratedFactory<global::FollowTvShowApp.Interface.IMyAPI>(
+            (client, requestBuilder) => new FollowTvShowAppInterfaceIMyAPI(client, requestBuilder));
+    }
+
+    /// <summary>
     /// Implements IMyAPI by forwarding every call to Refit's request builder, which reads the
     /// routes, headers and body rules from the interface attributes; this class holds no HTTP
     /// details of its own.
