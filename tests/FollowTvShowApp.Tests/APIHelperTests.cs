@@ -15,15 +15,10 @@ namespace FollowTvShowApp.Tests
     /// </summary>
     public class APIHelperTests : TestHost
     {
-        private static void Follow(int traktId, int tvdbId, int season, int episode)
-        {
-            SQLHelper.SaveChangesFollowing(new Following { TraktId = traktId, TvDbId = tvdbId, Title = "Show", TitleEpisode = "Current", Season = season, Episode = episode });
-        }
-
         [Fact]
         public async Task NextEpisodeMovesOnInTheSeasonThenToTheNextSeason()
         {
-            Follow(1001, 350001, 1, 2);
+            Follow(1001, 350001, "Show", 1, 2);
 
             Following next = await APIHelper.NextEpisode(1001, 1, 2, true);
             Assert.Equal((1, 3, "Low Tide", 1, 2), (next.Season, next.Episode, next.TitleEpisode, next.SeasonBefore, next.EpisodeBefore));
@@ -37,7 +32,7 @@ namespace FollowTvShowApp.Tests
         [Fact]
         public async Task NextEpisodeKeepsTheCurrentOneWhenTheNextHasNoAirDate()
         {
-            Follow(1003, 350003, 1, 3);
+            SQLHelper.SaveChangesFollowing(new Following { TraktId = 1003, TvDbId = 350003, TitleEpisode = "Current", Season = 1, Episode = 3 });
 
             Following next = await APIHelper.NextEpisode(1003, 1, 3);
 
@@ -47,7 +42,7 @@ namespace FollowTvShowApp.Tests
         [Fact]
         public async Task RemoveEpisodeStepsBackToTheEpisode()
         {
-            Follow(1001, 350001, 2, 1);
+            Follow(1001, 350001, "Show", 2, 1);
 
             Following back = await APIHelper.RemoveEpisode(1001, 1, 3, true);
 

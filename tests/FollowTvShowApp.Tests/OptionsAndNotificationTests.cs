@@ -1,0 +1,97 @@
+using System.Linq;
+using System.Net.Http;
+using System.Text;
+using System.Threading.Tasks;
+using Android.App;
+using Android.Widget;
+using AndroidX.Work;
+using FollowTvShowApp.Helper;
+using FollowTvShowApp.Model.Options;
+using FollowTvShowApp.Model.TraktToken;
+using Xunit;
+
+namespace FollowTvShowApp.Tests
+{
+    public class OptionsAndNotificationTests : TestHost
+    {
+        [Fact]
+        public void NotificationSwitchIsStored()
+        {
+            SQLHelper.CreateDatabase();
+            Start(typeof(OptionsActivity));
+            Assert.False(Find<CheckBox>("cbNotification").Checked);
+
+            Tap(Find<CheckBox>("cbNotification"));
+
+            Assert.True(SQLHelper.GetOptions().IsNotification);
+            Start(typeof(OptionsActivity));
+            Assert.True(Find<CheckBox>("cbNotification").Checked);
+        }
+
+        [Fact]
+        public async Task TraktSignInInTwoTapsImportsTheWatchedHistory()
+        {
+            SQLHelper.CreateDatabase();
+            Start(typeof(OptionsActivity));
+            Tap(Find<Button>("btnTraktSync"));
+
+            Options options = SQLHelper.GetOptions();
+            Assert.Contains(options.UserCode, Find<TextView>("txtUserCode").Text);
+            // The user's history on Trakt, written through another device's token for the same code.
+            Options other = await APIHelper.GetTokenAccess(new TokenAccessRequest { code = options.DeviceCode }, new Options());
+            using (var client = new HttpClient())
+            {
+                var request = new HttpRequestMessage(HttpMethod.Post, Server.Value + "/sync/history");
+                request.Headers.Add("Authorization", "Bearer " + other.AccessToken);
+                request.Content = new StringContent("{\"shows\":[{\"ids\":{\"trakt\":1001},\"seasons\":[{\"number\":1,\"episodes\":[{\"number\":1},{\"number\":2}]}]}]}", Encoding.UTF8, "application/json");
+                (await client.SendAsync(request)).EnsureSuccessStatusCode();
+            }
+
+            Tap(Find<Button>("btnTraktSync"));
+
+            Assert.True(SQLHelper.GetOptions().IsTraktSync);
+            Assert.Equal((1, 3, "Low Tide"), (SQLHelper.FindFollowing(1001).Season, SQLHelper.FindFollowing(1001).Episode, SQLHelper.FindFollowing(1001).TitleEpisode));
+            Assert.Equal("Trakt history imported into the follow list", Toast.Shown.Last());
+        }
+
+        [Fact]
+        public void AFailedTokenRequestResetsTheCodes()
+        {
+            SQLHelper.CreateDatabase();
+            Options options = SQLHelper.GetOptions();
+            options.IsCreateUserCode = true;
+            options.UserCode = "OLDCODE";
+            options.DeviceCode = "unknown";
+            SQLHelper.SaveChangesOptions(options);
+            Start(typeof(OptionsActivity));
+
+            Tap(Find<Button>("btnTraktSync"));
+
+            options = SQLHelper.GetOptions();
+            Assert.False(options.IsCreateUserCode || options.IsTraktSync);
+            Assert.Equal(("", ""), (options.UserCode, options.DeviceCode));
+            Assert.Equal("Trakt sign-in failed, tap Trakt sync for a new code", Toast.Shown.Last());
+        }
+
+        [Fact]
+        public void NewEpisodeIsNotifiedOnceWhenNotificationsAreOnAndOpensEpisodesOverMain()
+        {
+            Start(typeof(MainActivity));
+            Follow(1001, 350001, "The Lantern Keepers", 1, 1);
+            Instrumentation.RunOnMainSync(() => WorkManager.RunEnqueuedWork());
+            Assert.Empty(NotificationManager.Posted);
+
+            Options options = SQLHelper.GetOptions();
+            options.IsNotification = true;
+            SQLHelper.SaveChangesOptions(options);
+            Instrumentation.RunOnMainSync(() => WorkManager.RunEnqueuedWork());
+            Instrumentation.RunOnMainSync(() => WorkManager.RunEnqueuedWork());
+
+            Notification notification = Assert.Single(NotificationManager.Posted);
+            Assert.Equal(("New episode of The Lantern Keepers", "2x2 Last Watch"), (notification.ContentTitle, notification.ContentText));
+            Instrumentation.RunOnMainSync(() => notification.ContentIntent.Send());
+            Assert.Equal(new[] { typeof(MainActivity), typeof(MainActivity), typeof(EpisodesActivity) }, Instrumentation.BackStack.Select(x => x.GetType()));
+            Assert.Equal(2, ((EpisodesActivity)Current).seasonNum);
+        }
+    }
+}
