@@ -27,8 +27,7 @@ namespace FollowTvShowApp
             // This element is never added to the page.
             var element = new AndroidAboutPage.Element();
             // Each AddItem is followed by an AddWebsite for the same link, so every reference
-            // shows as two rows; the labels on the AddWebsite rows are offset by one from the item
-            // above them.
+            // shows as two rows.
             var aboutPage = new AndroidAboutPage.AboutPage(this)
                 .IsRtl(false)
                .SetImage(Resource.Drawable.ic_easy_tv)
@@ -46,13 +45,13 @@ namespace FollowTvShowApp
                     .AddItem(new AndroidAboutPage.Element() { Title = "Font reference - fonts.google.com", Value = fontUrlText })
                         .AddWebsite(fontUrlText, "Font")
                     .AddItem(new AndroidAboutPage.Element() { Title = "Data Reference - Trakt.tv", Value = traktUriText })
-                        .AddWebsite(traktUriText, "Data Referance - Flaticon")
+                        .AddWebsite(traktUriText, "Data Referance - Trakt.tv")
                     .AddItem(new AndroidAboutPage.Element() { Title = "Logo Referance - Flaticon.com", Value = flaticonUrlText })
-                        .AddWebsite(flaticonUrlText, "Logo Referance - The TvDb")
+                        .AddWebsite(flaticonUrlText, "Logo Referance - Flaticon")
                     .AddItem(new AndroidAboutPage.Element() { Title = "Image Referance - TheTvDb.com", Value = tvdbUrlText })
-                        .AddWebsite(tvdbUrlText, "Image Referance - Fanart.tv")
+                        .AddWebsite(tvdbUrlText, "Image Referance - The TvDb")
                     .AddItem(new AndroidAboutPage.Element() { Title = "Image Referance 2- Fanart.tv", Value = fanartUrlText })
-                        .AddWebsite(fanartUrlText, "Image Referance")
+                        .AddWebsite(fanartUrlText, "Image Referance - Fanart.tv")
                     .AddItem(this.CreateCopyright())
                     .Create();
             // The about page builder returns a finished view, so it replaces the content view

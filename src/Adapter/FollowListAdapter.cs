@@ -138,13 +138,12 @@ namespace FollowTvShowApp.Adapter
                         .setCancelable(true).Build();
                     if (!dialog.IsShowing) dialog.Show();
 
-                    // Marks the shown episode watched and returns the following episode, which the
-                    // toast below names.
+                    // Marks the shown episode watched and returns the show moved to the following
+                    // episode.
                     var nextEpisode = await APIHelper.NextEpisode(TraktId[position], Season[position], Episode[position], true);
 
-                    // Uses the next episode's title and season with the old episode number, so the
-                    // text mixes the two episodes.
-                    string msg = $"{nextEpisode.Title} - {nextEpisode.Season}x{Episode[position]} {context.Resources.GetString(Resource.String.set_watched)}";
+                    // Names the episode of this row, the one just marked watched.
+                    string msg = $"{nextEpisode.Title} - {Season[position]}x{Episode[position]} {context.Resources.GetString(Resource.String.set_watched)}";
                     Toast.MakeText(context, msg, ToastLength.Short).Show();
 
                     Options options = SQLHelper.GetOptions();
