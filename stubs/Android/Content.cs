@@ -75,7 +75,6 @@ namespace Android.Content.PM
     {
         public string Package { get; internal set; }
         public int VersionCode { get; internal set; }
-        public string VersionName { get; internal set; }
     }
 }
 
@@ -119,14 +118,13 @@ namespace Android.Content.Res
 
         string File(params string[] path) { Load(); return Path.Combine(folder, Path.Combine(path)); }
 
-        /// <summary>Package, versionCode and versionName of Properties/AndroidManifest.xml.</summary>
+        /// <summary>Package and versionCode of Properties/AndroidManifest.xml.</summary>
         internal PackageInfo Manifest => manifest ??= ReadManifest(XDocument.Load(File("Properties", "AndroidManifest.xml")).Root);
 
         static PackageInfo ReadManifest(XElement root) => new PackageInfo
         {
             Package = (string)root.Attribute("package"),
             VersionCode = (int?)root.Attribute(AndroidNs + "versionCode") ?? 0,
-            VersionName = (string)root.Attribute(AndroidNs + "versionName"),
         };
 
         public int GetIdentifier(string name, string defType, string defPackage)

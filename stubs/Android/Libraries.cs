@@ -42,12 +42,9 @@ namespace AndroidX.Work
 
         public class Result : Java.Lang.Object
         {
-            Result(bool success) { IsSuccess = success; }
+            Result() { }
 
-            public bool IsSuccess { get; }
-
-            public static Result InvokeSuccess() => new Result(true);
-            public static Result InvokeFailure() => new Result(false);
+            public static Result InvokeSuccess() => new Result();
         }
     }
 
@@ -60,10 +57,9 @@ namespace AndroidX.Work
 
     public class PeriodicWorkRequest : Java.Lang.Object
     {
-        PeriodicWorkRequest(Type workerType, TimeSpan repeatInterval) { WorkerType = workerType; RepeatInterval = repeatInterval; }
+        PeriodicWorkRequest(Type workerType) { WorkerType = workerType; }
 
         public Type WorkerType { get; }
-        public TimeSpan RepeatInterval { get; }
 
         public class Builder : Java.Lang.Object
         {
@@ -72,7 +68,7 @@ namespace AndroidX.Work
             Builder(PeriodicWorkRequest request) { this.request = request; }
 
             public static Builder From<TWorker>(TimeSpan repeatInterval) where TWorker : Worker =>
-                new Builder(new PeriodicWorkRequest(typeof(TWorker), repeatInterval));
+                new Builder(new PeriodicWorkRequest(typeof(TWorker)));
 
             public PeriodicWorkRequest Build() => request;
         }
@@ -99,15 +95,13 @@ namespace AndroidX.Work
 
         /// <summary>Runs every enqueued work once now: creates its worker with Application.Context and calls
         /// DoWork. Call it inside Instrumentation.RunOnMainSync so the worker's async work is waited for.</summary>
-        public static IReadOnlyList<ListenableWorker.Result> RunEnqueuedWork()
+        public static void RunEnqueuedWork()
         {
-            var results = new List<ListenableWorker.Result>();
             foreach (var (_, request) in enqueued.ToArray())
             {
                 var worker = (Worker)Activator.CreateInstance(request.WorkerType, Application.Context, new WorkerParameters());
-                results.Add(worker.DoWork());
+                worker.DoWork();
             }
-            return results;
         }
     }
 }

@@ -1,7 +1,6 @@
 // Stand-in of the Android platform (notifications, pending intents, ringtones, audio attributes) for
 // running the app on a console device. Not the real Android: posted notifications are kept in a list.
 using System.Collections.Generic;
-using System.Linq;
 using Android.Content;
 using Android.Graphics;
 using Android.Media;
@@ -21,12 +20,6 @@ namespace Android.App
 
         /// <summary>Every notification posted, in order (for the host); each knows its Id.</summary>
         public static IReadOnlyList<Notification> Posted => posted.ToArray();
-
-        /// <summary>The notifications now in the shade: the latest posted for each id.</summary>
-        public static IReadOnlyList<Notification> Active => posted.GroupBy(n => n.Id).Select(g => g.Last()).ToArray();
-
-        /// <summary>The notification channels created.</summary>
-        public static IReadOnlyList<NotificationChannel> Channels => channels.ToArray();
 
         public static NotificationManager FromContext(Context context) => new NotificationManager();
 
@@ -65,7 +58,6 @@ namespace Android.App
     {
         /// <summary>The id it was posted with.</summary>
         public int Id { get; internal set; }
-        public string ChannelId { get; private set; }
         public string ContentTitle { get; private set; }
         public string ContentText { get; private set; }
         public PendingIntent ContentIntent { get; private set; }
@@ -74,7 +66,7 @@ namespace Android.App
         {
             readonly Notification notification = new Notification();
 
-            public Builder(Context context, string channelId) { notification.ChannelId = channelId; }
+            public Builder(Context context, string channelId) { }
 
             public Builder SetContentTitle(string title) { notification.ContentTitle = title; return this; }
             public Builder SetContentText(string text) { notification.ContentText = text; return this; }

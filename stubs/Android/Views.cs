@@ -292,16 +292,15 @@ namespace Android.Widget
     {
         internal static readonly List<string> shown = new List<string>();
 
-        Toast(string text, ToastLength duration) { Text = text; Duration = duration; }
+        Toast(string text) { Text = text; }
 
         /// <summary>The text of every toast shown, in order (for the host).</summary>
         public static IReadOnlyList<string> Shown => shown.ToArray();
 
         public string Text { get; }
-        public ToastLength Duration { get; }
 
-        public static Toast MakeText(Context context, string text, ToastLength duration) => new Toast(text, duration);
-        public static Toast MakeText(Context context, int resId, ToastLength duration) => new Toast(context.GetString(resId), duration);
+        public static Toast MakeText(Context context, string text, ToastLength duration) => new Toast(text);
+        public static Toast MakeText(Context context, int resId, ToastLength duration) => new Toast(context.GetString(resId));
 
         public void Show() => shown.Add(Text);
     }
