@@ -133,6 +133,25 @@ namespace FollowTvShowApp.Tests
         }
 
         [Fact]
+        public void CheckingAnEpisodeOfAnUnfollowedShowFollowsItAtTheNextEpisode()
+        {
+            Start(typeof(EpisodesActivity), 1002, 350002, "Marsh Keepers", 1);
+            Tap(Row<CheckBox>("listViewEpisodes", 0, "cb_epWatched"));
+
+            Following following = SQLHelper.FindFollowing(1002);
+            Assert.Equal(("Marsh Keepers", 1, 2, "Flood Gates"), (following.Title, following.Season, following.Episode, following.TitleEpisode));
+        }
+
+        [Fact]
+        public void EpisodesOfASeasonTheServerLacksGoBackToMain()
+        {
+            Start(typeof(EpisodesActivity), 1002, 350002, "Marsh Keepers", 5);
+
+            Assert.Equal("Something went wrong, please try again", Toast.Shown.Last());
+            Assert.IsType<MainActivity>(Current);
+        }
+
+        [Fact]
         public async Task WithTraktSyncOnlyTheNextEpisodeIsMarkedAndItIsSentToTheHistory()
         {
             await SignInAsync();
