@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using System.Net.Http;
 using System.Text;
@@ -43,7 +44,7 @@ namespace FollowTvShowApp.Tests
             {
                 var request = new HttpRequestMessage(HttpMethod.Post, Server.Value + "/sync/history");
                 request.Headers.Add("Authorization", "Bearer " + other.AccessToken);
-                request.Content = new StringContent("{\"shows\":[{\"ids\":{\"trakt\":1001},\"seasons\":[{\"number\":1,\"episodes\":[{\"number\":1},{\"number\":2}]}]}]}", Encoding.UTF8, "application/json");
+                request.Content = new StringContent("{\"shows\":[{\"ids\":{\"trakt\":1001},\"seasons\":[{\"number\":1,\"episodes\":[{\"number\":1},{\"number\":2}]}]},{\"ids\":{\"trakt\":1002},\"seasons\":[{\"number\":1,\"episodes\":[{\"number\":2,\"watched_at\":\"2024-05-01T20:00:00.000Z\"}]}]}]}", Encoding.UTF8, "application/json");
                 (await client.SendAsync(request)).EnsureSuccessStatusCode();
             }
 
@@ -51,6 +52,8 @@ namespace FollowTvShowApp.Tests
 
             Assert.True(SQLHelper.GetOptions().IsTraktSync);
             Assert.Equal((1, 3, "Low Tide"), (SQLHelper.FindFollowing(1001).Season, SQLHelper.FindFollowing(1001).Episode, SQLHelper.FindFollowing(1001).TitleEpisode));
+            // With no episode after the last watched one, the show keeps that episode and its watch date.
+            Assert.Equal((1, 2, new DateTime(2024, 5, 1)), (SQLHelper.FindFollowing(1002).Season, SQLHelper.FindFollowing(1002).Episode, SQLHelper.FindFollowing(1002).FirstAired.Date));
             Assert.Equal("Trakt history imported into the follow list", Toast.Shown.Last());
         }
 
