@@ -130,12 +130,12 @@ namespace FollowTvShowApp.Adapter
 
             button_next_episode.Click += async delegate
             {
+                AndroidX.AppCompat.App.AlertDialog dialog = new EDMTDialogBuilder()
+                    .SetContext(context)
+                    .SetMessage(context.Resources.GetString(Resource.String.set_loading))
+                    .setCancelable(true).Build();
                 try
                 {
-                    AndroidX.AppCompat.App.AlertDialog dialog = new EDMTDialogBuilder()
-                        .SetContext(context)
-                        .SetMessage(context.Resources.GetString(Resource.String.set_loading))
-                        .setCancelable(true).Build();
                     if (!dialog.IsShowing) dialog.Show();
 
                     // Marks the shown episode watched and returns the show moved to the following
@@ -147,9 +147,8 @@ namespace FollowTvShowApp.Adapter
                     Toast.MakeText(context, msg, ToastLength.Short).Show();
 
                     Options options = SQLHelper.GetOptions();
-                    // GetOptions returns null when no Options row exists, and reading IsTraktSync
-                    // then throws into the catch below.
-                    if (options.IsTraktSync)
+                    // GetOptions returns null when no Options row exists, which means no sync.
+                    if (options != null && options.IsTraktSync)
                         await APIHelper.AddToWatchedHistory(nextEpisode);
 
                     // Recreating the activity reloads the list from the database so the new next
@@ -159,6 +158,7 @@ namespace FollowTvShowApp.Adapter
                 }
                 catch (Exception ex)
                 {
+                    dialog.Dismiss();
                     Toast.MakeText(context, ex.Message ?? "", ToastLength.Long).Show();
                 }
             };

@@ -17,6 +17,7 @@ namespace FollowTvShowApp.Helper
     using System;
     using System.Collections.Generic;
     using System.Linq;
+    using System.Net.Http;
     using System.Threading.Tasks;
     using UniversalImageLoader.Core;
     using UniversalImageLoader.Core.Display;
@@ -297,8 +298,10 @@ namespace FollowTvShowApp.Helper
             // other fields stay as they were.
             following.SeasonBefore = seasonNum;
             following.EpisodeBefore = episodeNum;
-            var episodesList = await GetEpisodesAsync(following.TraktId, seasonNum);
-            // GetEpisodesAsync returns null on a failed request.
+            // GetEpisodesAsync returns null on a failed request; the move then fails with the
+            // message EpisodesActivity shows for it.
+            var episodesList = await GetEpisodesAsync(following.TraktId, seasonNum)
+                ?? throw new HttpRequestException(Android.App.Application.Context.GetString(Resource.String.sth_went_wrong2));
             if (episodesList.Exists(x => x.Number == (episodeNum + 1)))
             {
                 EpisodesShow newEpisodes = episodesList.Where(x => x.Number == (episodeNum + 1)).FirstOrDefault();
@@ -320,24 +323,30 @@ namespace FollowTvShowApp.Helper
                 var seasonList = await GetSeasonsAsync(following.TraktId);
                 if (seasonList.Exists(x => x.Number == (seasonNum + 1)))
                 {
-                    List<EpisodesShow> newEpisodeShowList = await GetEpisodesAsync(following.TraktId, seasonNum + 1);
-                    following.ImageUrl = await GetImgPosterFanart(following.TvDbId);
-                    following.TitleEpisode = newEpisodeShowList[0].Title;
-                    following.Season = newEpisodeShowList[0].Season;
-                    following.Episode = newEpisodeShowList[0].Number;
-                    if (newEpisodeShowList[0].first_aired != null)
+                    List<EpisodesShow> newEpisodeShowList = await GetEpisodesAsync(following.TraktId, seasonNum + 1)
+                        ?? throw new HttpRequestException(Android.App.Application.Context.GetString(Resource.String.sth_went_wrong2));
+                    // A season listed before its episodes has no next episode yet, so the show
+                    // keeps its current fields.
+                    if (newEpisodeShowList.Count > 0)
                     {
-                        following.FirstAired = newEpisodeShowList[0].first_aired.Value.Date;
-                    }
-                    else
-                    {
-                        // An unknown air date is stored as DateTime.MaxValue, so the episode sorts
-                        // as furthest in the future.
-                        following.FirstAired = DateTime.MaxValue;
-                    }
+                        following.ImageUrl = await GetImgPosterFanart(following.TvDbId);
+                        following.TitleEpisode = newEpisodeShowList[0].Title;
+                        following.Season = newEpisodeShowList[0].Season;
+                        following.Episode = newEpisodeShowList[0].Number;
+                        if (newEpisodeShowList[0].first_aired != null)
+                        {
+                            following.FirstAired = newEpisodeShowList[0].first_aired.Value.Date;
+                        }
+                        else
+                        {
+                            // An unknown air date is stored as DateTime.MaxValue, so the episode sorts
+                            // as furthest in the future.
+                            following.FirstAired = DateTime.MaxValue;
+                        }
 
-                    following.Overview = newEpisodeShowList[0].Overview;
-                    following.IsWatched = false;
+                        following.Overview = newEpisodeShowList[0].Overview;
+                        following.IsWatched = false;
+                    }
                 }
             }
 
@@ -360,7 +369,8 @@ namespace FollowTvShowApp.Helper
             Model.Following.Following following = SQLHelper.FindFollowing(traktId);
             following.SeasonBefore = seasonNum;
             following.EpisodeBefore = episodeNum;
-            var episodesList = await GetEpisodesAsync(following.TraktId, seasonNum);
+            var episodesList = await GetEpisodesAsync(following.TraktId, seasonNum)
+                ?? throw new HttpRequestException(Android.App.Application.Context.GetString(Resource.String.sth_went_wrong2));
             if (episodesList.Exists(x => x.Number == episodeNum))
             {
                 EpisodesShow newEpisodes = episodesList.Where(x => x.Number == episodeNum).FirstOrDefault();
@@ -389,23 +399,28 @@ namespace FollowTvShowApp.Helper
                 // listed episode, with EpisodeBefore = 0 meaning nothing was watched before it.
                 if (seasonList.Exists(x => x.Number == (seasonNum)))
                 {
-                    List<EpisodesShow> newEpisodeShowList = await GetEpisodesAsync(following.TraktId, seasonNum);
-                    following.ImageUrl = await GetImgPosterFanart(following.TvDbId);
-                    following.TitleEpisode = newEpisodeShowList[0].Title;
-                    following.Season = newEpisodeShowList[0].Season;
-                    following.Episode = newEpisodeShowList[0].Number;
-                    following.EpisodeBefore = 0;
-                    if (newEpisodeShowList[0].first_aired != null)
+                    List<EpisodesShow> newEpisodeShowList = await GetEpisodesAsync(following.TraktId, seasonNum)
+                        ?? throw new HttpRequestException(Android.App.Application.Context.GetString(Resource.String.sth_went_wrong2));
+                    // A season with no episodes listed yet leaves the show's fields as they are.
+                    if (newEpisodeShowList.Count > 0)
                     {
-                        following.FirstAired = newEpisodeShowList[0].first_aired.Value.Date;
-                    }
-                    else
-                    {
-                        following.FirstAired = DateTime.MaxValue;
-                    }
+                        following.ImageUrl = await GetImgPosterFanart(following.TvDbId);
+                        following.TitleEpisode = newEpisodeShowList[0].Title;
+                        following.Season = newEpisodeShowList[0].Season;
+                        following.Episode = newEpisodeShowList[0].Number;
+                        following.EpisodeBefore = 0;
+                        if (newEpisodeShowList[0].first_aired != null)
+                        {
+                            following.FirstAired = newEpisodeShowList[0].first_aired.Value.Date;
+                        }
+                        else
+                        {
+                            following.FirstAired = DateTime.MaxValue;
+                        }
 
-                    following.Overview = newEpisodeShowList[0].Overview;
-                    following.IsWatched = false;
+                        following.Overview = newEpisodeShowList[0].Overview;
+                        following.IsWatched = false;
+                    }
                 }
             }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Net.Http;
 using System.Threading.Tasks;
 using FollowTvShowApp.Helper;
 using FollowTvShowApp.Model.Following;
@@ -48,6 +49,13 @@ namespace FollowTvShowApp.Tests
 
             Assert.Equal((1, 3, "Low Tide", 1, 2), (back.Season, back.Episode, back.TitleEpisode, back.SeasonBefore, back.EpisodeBefore));
             Assert.Equal(3, SQLHelper.FindFollowing(1001).Episode);
+
+            // Marsh Keepers' season 2 is announced with no episodes yet; season 9 is unknown.
+            Follow(1002, 350002, "Marsh Keepers", 1, 2);
+            back = await APIHelper.RemoveEpisode(1002, 2, 1, true);
+            Assert.Equal((1, 2, "Marsh Keepers"), (back.Season, back.Episode, back.Title));
+            await Assert.ThrowsAsync<HttpRequestException>(() => APIHelper.RemoveEpisode(1002, 9, 1, true));
+            Assert.Equal((1, 2), (SQLHelper.FindFollowing(1002).Season, SQLHelper.FindFollowing(1002).Episode));
         }
 
         [Fact]

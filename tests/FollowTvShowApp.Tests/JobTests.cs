@@ -198,6 +198,19 @@ namespace FollowTvShowApp.Tests
         }
 
         [Fact]
+        public void FollowListReportsAMoveWhoseEpisodesRequestFailsAndKeepsTheShow()
+        {
+            Follow(1004, 350004, "Orbit Diner", 5, 1, new DateTime(2016, 1, 7));
+            Start(typeof(FollowListActivity));
+
+            Tap(Row<Button>("listFollowing", 0, "button_unfavorite"));
+
+            Assert.Equal("Something went wrong, please try again", Toast.Shown.Last());
+            Assert.Empty(Dialog.OpenDialogs);
+            Assert.Equal((5, 1), (SQLHelper.FindFollowing(1004).Season, SQLHelper.FindFollowing(1004).Episode));
+        }
+
+        [Fact]
         public void AboutShowsTheVersionEachSiteAndThisYear()
         {
             Start(typeof(AboutActivity));

@@ -52,7 +52,8 @@ namespace FollowTvShowApp.Tests
 
             Assert.True(SQLHelper.GetOptions().IsTraktSync);
             Assert.Equal((1, 3, "Low Tide"), (SQLHelper.FindFollowing(1001).Season, SQLHelper.FindFollowing(1001).Episode, SQLHelper.FindFollowing(1001).TitleEpisode));
-            // With no episode after the last watched one, the show keeps that episode and its watch date.
+            // With no episode after the last watched one (season 2 has none listed yet), the show keeps
+            // that episode and its watch date.
             Assert.Equal((1, 2, new DateTime(2024, 5, 1)), (SQLHelper.FindFollowing(1002).Season, SQLHelper.FindFollowing(1002).Episode, SQLHelper.FindFollowing(1002).FirstAired.Date));
             Assert.Equal("Trakt history imported into the follow list", Toast.Shown.Last());
         }
