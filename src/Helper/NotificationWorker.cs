@@ -22,17 +22,24 @@ namespace FollowTvShowApp.Helper
         }
 
         /// <summary>
-        /// DisplayNotification is async void, so DoWork reports success as soon as the first await
-        /// is reached, before any notification is shown, and its exceptions never reach
-        /// WorkManager.
+        /// WorkManager calls DoWork on a background thread, so it waits there for the check to
+        /// finish and reports a failed check as a failure.
         /// </summary>
         public override Result DoWork()
         {
-            this.DisplayNotification();
+            try
+            {
+                this.DisplayNotification().Wait();
+            }
+            catch (System.AggregateException)
+            {
+                return Result.InvokeFailure();
+            }
+
             return Result.InvokeSuccess();
         }
 
-        public async void DisplayNotification()
+        public async Task DisplayNotification()
         {
             int seasonNum = 0;
 
@@ -41,8 +48,13 @@ namespace FollowTvShowApp.Helper
                 foreach (var show in SQLHelper.GetWatchList(false))
                 {
                     var seasons = await APIHelper.GetSeasonsAsync(show.TraktId);
-                    // Checks only the highest-numbered season. FirstOrDefault throws here if no
-                    // seasons come back.
+                    // Checks only the highest-numbered season; a show with no seasons listed yet
+                    // is skipped.
+                    if (seasons.Count == 0)
+                    {
+                        continue;
+                    }
+
                     seasonNum = seasons.OrderByDescending(x => x.Number).FirstOrDefault().Number;
 
                     List<EpisodesShow> episodesList = null;
@@ -81,8 +93,9 @@ namespace FollowTvShowApp.Helper
                             episodeIntent.PutExtra("tvdbId", show.TvDbId);
                             episodeIntent.PutExtra("showTitle", show.Title);
                             episodeIntent.PutExtra("seasonNum", latestAired.Season);
+                            // A request code of its own per show keeps each notification's extras.
                             PendingIntent pendingIntent = PendingIntent.GetActivities(
-                                globalContext, 0, new[] { mainIntent, episodeIntent },
+                                globalContext, NOTIFICATION_ID + show.Id, new[] { mainIntent, episodeIntent },
                                 PendingIntentFlags.UpdateCurrent);
 
                             using (NotificationManager notificationManager = NotificationManager.FromContext(globalContext))
@@ -120,9 +133,9 @@ namespace FollowTvShowApp.Helper
                                     .SetLargeIcon(BitmapFactory.DecodeResource(globalContext.Resources, Resource.Drawable.ic_launcher))
                                     .SetContentIntent(pendingIntent)
                                     .Build();
-                                // A fixed id means each new notification replaces the previous
-                                // one, so only the latest show stays visible.
-                                notificationManager.Notify(NOTIFICATION_ID, notification);
+                                // One id per followed show, so a newer episode replaces only that
+                                // show's notification.
+                                notificationManager.Notify(NOTIFICATION_ID + show.Id, notification);
 
                                 notification.Dispose();
 

@@ -44,7 +44,11 @@ namespace AndroidX.Work
         {
             Result() { }
 
-            public static Result InvokeSuccess() => new Result();
+            public static Result InvokeSuccess() => new Success();
+            public static Result InvokeFailure() => new Failure();
+
+            public sealed class Success : Result { }
+            public sealed class Failure : Result { }
         }
     }
 
@@ -94,14 +98,16 @@ namespace AndroidX.Work
         }
 
         /// <summary>Runs every enqueued work once now: creates its worker with Application.Context and calls
-        /// DoWork. Call it inside Instrumentation.RunOnMainSync so the worker's async work is waited for.</summary>
-        public static void RunEnqueuedWork()
+        /// DoWork on a background thread, as WorkManager does, waiting for it. Returns the results in order.</summary>
+        public static IReadOnlyList<ListenableWorker.Result> RunEnqueuedWork()
         {
+            var results = new List<ListenableWorker.Result>();
             foreach (var (_, request) in enqueued.ToArray())
             {
                 var worker = (Worker)Activator.CreateInstance(request.WorkerType, Application.Context, new WorkerParameters());
-                worker.DoWork();
+                results.Add(System.Threading.Tasks.Task.Run(worker.DoWork).GetAwaiter().GetResult());
             }
+            return results;
         }
     }
 }

@@ -120,7 +120,8 @@ namespace Device
                         var work = WorkManager.Enqueued;
                         if (work.Count == 0) throw new DeviceError("no work enqueued");
                         Console.WriteLine("work: running " + string.Join(", ", work.Select(w => $"{w.Name} ({w.Request.WorkerType.Name})")));
-                        Guard(() => Instrumentation.RunOnMainSync(() => WorkManager.RunEnqueuedWork()));
+                        Guard(() => Instrumentation.RunOnMainSync(() =>
+                            Console.WriteLine("work: " + string.Join(", ", WorkManager.RunEnqueuedWork().Select(r => r.GetType().Name)))));
                         return true;
                     }
                 case "notification":

@@ -78,24 +78,34 @@ namespace FollowTvShowApp.Tests
         }
 
         [Fact]
-        public void NewEpisodeIsNotifiedOnceWhenNotificationsAreOnAndOpensEpisodesOverMain()
+        public void NewEpisodesAreNotifiedOnceAShowWhenNotificationsAreOnAndOpenEpisodesOverMain()
         {
             Start(typeof(MainActivity));
+            // Checked in this order; Winter Relay has no seasons listed yet.
+            Follow(1005, 350005, "Winter Relay", 1, 1);
             Follow(1001, 350001, "The Lantern Keepers", 1, 1);
+            Follow(1004, 350004, "Orbit Diner", 1, 1);
             Instrumentation.RunOnMainSync(() => WorkManager.RunEnqueuedWork());
             Assert.Empty(NotificationManager.Posted);
 
             Options options = SQLHelper.GetOptions();
             options.IsNotification = true;
             SQLHelper.SaveChangesOptions(options);
-            Instrumentation.RunOnMainSync(() => WorkManager.RunEnqueuedWork());
+            ListenableWorker.Result result = null;
+            Instrumentation.RunOnMainSync(() => result = Assert.Single(WorkManager.RunEnqueuedWork()));
             Instrumentation.RunOnMainSync(() => WorkManager.RunEnqueuedWork());
 
-            Notification notification = Assert.Single(NotificationManager.Posted);
-            Assert.Equal(("New episode of The Lantern Keepers", "2x2 Last Watch"), (notification.ContentTitle, notification.ContentText));
-            Instrumentation.RunOnMainSync(() => notification.ContentIntent.Send());
+            Assert.IsType<ListenableWorker.Result.Success>(result);
+            Assert.Equal(new[] { ("New episode of The Lantern Keepers", "2x2 Last Watch"), ("New episode of Orbit Diner", "1x3 Closing Time") }, NotificationManager.Posted.Select(x => (x.ContentTitle, x.ContentText)));
+            Assert.NotEqual(NotificationManager.Posted[0].Id, NotificationManager.Posted[1].Id);
+            Instrumentation.RunOnMainSync(() => NotificationManager.Posted[0].ContentIntent.Send());
             Assert.Equal(new[] { typeof(MainActivity), typeof(MainActivity), typeof(EpisodesActivity) }, Instrumentation.BackStack.Select(x => x.GetType()));
-            Assert.Equal(2, ((EpisodesActivity)Current).seasonNum);
+            Assert.Equal((1001, 2), (((EpisodesActivity)Current).traktId, ((EpisodesActivity)Current).seasonNum));
+
+            // A show the server does not know fails the check.
+            Follow(9999, 0, "Unknown", 1, 1);
+            Instrumentation.RunOnMainSync(() => result = Assert.Single(WorkManager.RunEnqueuedWork()));
+            Assert.IsType<ListenableWorker.Result.Failure>(result);
         }
     }
 }
