@@ -103,11 +103,10 @@ namespace FollowTvShowApp
         // Загрузка информации о сериале
         private async void SummaryLoad()
         {
+            // A new dialog is built on each load and closed again when the load fails.
+            var dialog = new EDMTDialogBuilder().SetContext(this).setCancelable(true).Build();
             try
             {
-                // A new dialog is built on each load; if an exception is thrown before the dismiss
-                // step, this dialog stays open behind the toast.
-                var dialog = new EDMTDialogBuilder().SetContext(this).setCancelable(true).Build();
                 if (!dialog.IsShowing)
                 {
                     dialog.Show();
@@ -121,9 +120,8 @@ namespace FollowTvShowApp
                 txtTitle.Text = summary.Title;
                 txtTitle.SetTypeface(null, Android.Graphics.TypefaceStyle.Bold);
                 txtTitle.SetTextSize(Android.Util.ComplexUnitType.Px, 80);
-                // Year is nullable in the summary model; reading Value here throws when the server
-                // sends no year, and the catch below turns that into a toast.
-                txtYear.Text = Resources.GetString(Resource.String.year) + ": " + summary.Year.Value;
+                // Year is nullable in the summary model; a show with no year yet leaves it blank.
+                txtYear.Text = Resources.GetString(Resource.String.year) + ": " + summary.Year;
                 txtNetwork.Text = Resources.GetString(Resource.String.channel) + ": " + summary.Network;
                 txtSummaryCertification.Text = Resources.GetString(Resource.String.certification) + ": " + summary.Certification;
                 txtTrailer.Text = Resources.GetString(Resource.String.trailer) + ": " + summary.Trailer;
@@ -172,6 +170,7 @@ namespace FollowTvShowApp
             }
             catch (Exception ex)
             {
+                dialog.Dismiss();
                 Toast.MakeText(this, ex.Message, ToastLength.Long).Show();
             }
         }
@@ -194,9 +193,9 @@ namespace FollowTvShowApp
         // Текущий сериал в список отслеживаемых
         private async void BtnSummaryFollow_Click(object sender, EventArgs e)
         {
+            var dialog = new EDMTDialogBuilder().SetContext(this).SetMessage(Resources.GetString(Resource.String.waiting)).setCancelable(true).Build();
             try
             {
-                var dialog = new EDMTDialogBuilder().SetContext(this).SetMessage(Resources.GetString(Resource.String.waiting)).setCancelable(true).Build();
                 if (!dialog.IsShowing)
                 {
                     dialog.Show();
@@ -204,8 +203,8 @@ namespace FollowTvShowApp
 
                 var watchListModel = new Following();
 
-                // Season 1 is requested; indexing element 0 below throws when that list is empty,
-                // and the catch reports it as a toast.
+                // Season 1 is requested; indexing element 0 below throws when the request fails or
+                // the list is empty, and the catch reports it as a toast.
                 var episodesList = await APIHelper.GetEpisodesAsync(traktId, 1);
 
                 watchListModel.TvDbId = tvdbId;
@@ -235,10 +234,11 @@ namespace FollowTvShowApp
             }
             catch (Exception ex)
             {
+                dialog.Dismiss();
                 Toast.MakeText(this, ex.Message, ToastLength.Long).Show();
+                return;
             }
-            // These two lines sit outside the try, so the "added" toast and the return to the main
-            // screen also run after a failure.
+
             Toast.MakeText(this, GetString(Resource.String.addsummary) + " " + showTitle, ToastLength.Long).Show();
             StartActivity(typeof(MainActivity));
         }
@@ -246,12 +246,17 @@ namespace FollowTvShowApp
         // Переход на сериал со списка сезонов
         private void BtnShow_Click(object sender, EventArgs e)
         {
+            // Before the seasons load, or for a show with none, no season is picked to open.
+            if (spinner.SelectedItem == null)
+            {
+                return;
+            }
+
             Intent newIntent = new Intent(this, typeof(EpisodesActivity));
             newIntent.PutExtra("traktId", traktId);
             newIntent.PutExtra("tvdbId", tvdbId);
             newIntent.PutExtra("showTitle", showTitle);
-            // The season number is found by matching the spinner's selected title; with no
-            // selection or no match this dereference throws.
+            // The season number is found by matching the spinner's selected title.
             newIntent.PutExtra("seasonNum", seasonSummary.Where(x => x.Title == spinner.SelectedItem.ToString()).FirstOrDefault().Number);
 
             StartActivity(newIntent);

@@ -78,6 +78,26 @@ namespace FollowTvShowApp.Tests
         }
 
         [Fact]
+        public void AnAnnouncedShowWithNoYearOrSeasonsShowsItsSummaryButOpensNoSeasonAndIsNotFollowed()
+        {
+            SQLHelper.CreateDatabase();
+            Start(typeof(SummaryActivity), 1005, 350005, "Winter Relay");
+
+            Assert.Equal(("Year: ", "Network: Northlight"), (Find<TextView>("txtSummaryYear").Text, Find<TextView>("txtSummaryNetwork").Text));
+            Assert.Single(Find<AdView>("adView").LoadedRequests);
+            Assert.Empty(Dialog.OpenDialogs);
+
+            Tap(Find<Button>("btnShow"));
+            Assert.IsType<SummaryActivity>(Current);
+
+            Tap(Find<Button>("btnSummaryFollow"));
+            Assert.Null(SQLHelper.FindFollowing(1005));
+            Assert.IsType<SummaryActivity>(Current);
+            Assert.DoesNotContain(Toast.Shown, x => x.StartsWith("Added"));
+            Assert.Empty(Dialog.OpenDialogs);
+        }
+
+        [Fact]
         public void FollowSavesTheFirstEpisodeAndGoesBackToMain()
         {
             Start(typeof(SummaryActivity), 1001, 350001, "The Lantern Keepers");

@@ -31,7 +31,7 @@ namespace FollowTvShowApp.Model.Summary
     {
         public string Title { get; set; }
         /// <summary>
-        /// Nullable: the summary screen reads Value directly, while following falls back to 0.
+        /// Nullable: the summary screen leaves it blank, while following falls back to 0.
         /// </summary>
         public int? Year { get; set; }
         public Ids Ids { get; set; }
