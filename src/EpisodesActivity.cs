@@ -54,12 +54,12 @@ namespace FollowTvShowApp
 
             this.listViewEpisodes = FindViewById<ListView>(Resource.Id.listViewEpisodes);
 
+            var dialog = new EDMTDialog.EDMTDialogBuilder()
+                .SetContext(this)
+                .setCancelable(true)
+                .Build();
             try
             {
-                var dialog = new EDMTDialog.EDMTDialogBuilder()
-                    .SetContext(this)
-                    .setCancelable(true)
-                    .Build();
                 if (!dialog.IsShowing)
                 {
                     dialog.Show();
@@ -85,8 +85,6 @@ namespace FollowTvShowApp
                     var intent = new Intent(this, typeof(MainActivity));
                     StartActivity(intent);
                 }
-                // Skipped when the await throws, so after an exception the dialog stays open until
-                // the user cancels it.
                 if (dialog.IsShowing)
                 {
                     dialog.Dismiss();
@@ -94,6 +92,7 @@ namespace FollowTvShowApp
             }
             catch (Exception ex)
             {
+                dialog.Dismiss();
                 Toast.MakeText(this, ex.Message ?? "", ToastLength.Long).Show();
             }
         }

@@ -39,13 +39,13 @@ namespace FollowTvShowApp
         /// </summary>
         void InitLoad()
         {
+            var dialog = new EDMTDialog.EDMTDialogBuilder()
+                .SetContext(this)
+                .SetMessage(Resources.GetString(Resource.String.loading_data))
+                .setCancelable(true)
+                .Build();
             try
             {
-                var dialog = new EDMTDialog.EDMTDialogBuilder()
-                    .SetContext(this)
-                    .SetMessage(Resources.GetString(Resource.String.loading_data))
-                    .setCancelable(true)
-                    .Build();
                 if (!dialog.IsShowing)
                 {
                     dialog.Show();
@@ -75,6 +75,7 @@ namespace FollowTvShowApp
             }
             catch (Exception ex)
             {
+                dialog.Dismiss();
                 Toast.MakeText(this, ex.Message ?? "", ToastLength.Long).Show();
             }
         }

@@ -46,9 +46,9 @@ namespace FollowTvShowApp
 
         private async void BtnSearch_Click(object sender, EventArgs e)
         {
+            var dialog = new EDMTDialogBuilder().SetContext(this).setCancelable(true).Build();
             try
             {
-                var dialog = new EDMTDialogBuilder().SetContext(this).setCancelable(true).Build();
                 if (!dialog.IsShowing)
                 {
                     dialog.Show();
@@ -80,6 +80,7 @@ namespace FollowTvShowApp
             }
             catch (Exception ex)
             {
+                dialog.Dismiss();
                 Toast.MakeText(this, ex.Message, ToastLength.Long).Show();
             }
         }

@@ -46,9 +46,9 @@ namespace FollowTvShowApp
         /// </summary>
         private async void BtnTraktSync_Click(object sender, EventArgs e)
         {
+            var dialog = new EDMTDialogBuilder().SetContext(this).SetMessage(Resources.GetString(Resource.String.waiting)).setCancelable(true).Build();
             try
             {
-                var dialog = new EDMTDialogBuilder().SetContext(this).SetMessage(Resources.GetString(Resource.String.waiting)).setCancelable(true).Build();
                 if (!dialog.IsShowing)
                 {
                     dialog.Show();
@@ -96,6 +96,7 @@ namespace FollowTvShowApp
             }
             catch (Exception ex)
             {
+                dialog.Dismiss();
                 Toast.MakeText(this, ex.Message, ToastLength.Long).Show();
             }
         }

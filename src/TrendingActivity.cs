@@ -28,9 +28,9 @@ namespace FollowTvShowApp
             SetContentView(Resource.Layout.TrendingLayout);
             listView = FindViewById<ListView>(Resource.Id.listView1);
 
+            var dialog = new EDMTDialogBuilder().SetContext(this).setCancelable(true).Build();
             try
             {
-                var dialog = new EDMTDialogBuilder().SetContext(this).setCancelable(true).Build();
                 if (!dialog.IsShowing)
                 {
                     dialog.Show();
@@ -69,6 +69,7 @@ namespace FollowTvShowApp
             }
             catch (Exception ex)
             {
+                dialog.Dismiss();
                 Toast.MakeText(this, ex.Message, ToastLength.Long).Show();
             }
         }

@@ -139,12 +139,12 @@ namespace FollowTvShowApp.Adapter
             // is attached.
             checkEp.CheckedChange += async (o, e) =>
             {
+                AndroidX.AppCompat.App.AlertDialog dialog = new EDMTDialogBuilder()
+                    .SetContext(context)
+                    .SetMessage(context.Resources.GetString(Resource.String.set_loading))
+                    .setCancelable(true).Build();
                 try
                 {
-                    AndroidX.AppCompat.App.AlertDialog dialog = new EDMTDialogBuilder()
-                        .SetContext(context)
-                        .SetMessage(context.Resources.GetString(Resource.String.set_loading))
-                        .setCancelable(true).Build();
                     if (!dialog.IsShowing) dialog.Show();
 
                     // Show not yet followed: build a record from the tapped episode, save it, and
@@ -233,12 +233,11 @@ namespace FollowTvShowApp.Adapter
                         context.StartActivity(typeof(MainActivity));
                     }
 
-                    // Not reached when an exception is thrown, so the loading dialog stays up in
-                    // that case.
                     if (dialog.IsShowing) dialog.Dismiss();
                 }
                 catch (Exception ex)
                 {
+                    dialog.Dismiss();
                     Toast.MakeText(context, ex.Message ?? "", ToastLength.Long).Show();
                 }
             };
