@@ -444,11 +444,14 @@ namespace FollowTvShowApp.Helper
             .Displayer(new FadeInBitmapDisplayer(300))
             .Build();
             imageLoader.DisplayImage(imgUrl, imageView, options);
-            // A handler is added on every call, so after n calls each failure is logged n times.
-            imageLoader.LoadingFailed += (sender, e) =>
-            {
-                Android.Util.Log.Info("ImgError", e.FailReason.ToString());
-            };
+            // The loader is a singleton, so the handler is removed before it is added again.
+            imageLoader.LoadingFailed -= ImageLoader_LoadingFailed;
+            imageLoader.LoadingFailed += ImageLoader_LoadingFailed;
+        }
+
+        private static void ImageLoader_LoadingFailed(object sender, LoadingFailedEventArgs e)
+        {
+            Android.Util.Log.Info("ImgError", e.FailReason.ToString());
         }
 
         public static string ImageEpisodeUrl(int showId, int episodeId)

@@ -36,9 +36,7 @@ namespace FollowTvShowApp.Model.Following
 
         public override string ToString()
         {
-            // Placeholders and arguments do not line up after index 9, so the printed values from
-            // there on appear under other labels.
-            return string.Format("[WatchList:Id = {0}, TraktId = {1}, TvDbId = {2}, Title = {3}, ImageUrl = {4}, TitleEpisode = {5}, SeasonBefore = {6}, EpisodeBefore = {7}, Season = {8}, Episode = {9}, FirstAired = {10}, Overview = {11}, IsWatched = {12}Year = {13}]", Id, TraktId, TvDbId, Title, ImageUrl, TitleEpisode, SeasonBefore, EpisodeBefore, Season, Episode, Title, FirstAired, Overview, IsWatched, LastNotificationSeason, LastNotificationEpisode, Year);
+            return string.Format("[WatchList:Id = {0}, TraktId = {1}, TvDbId = {2}, Title = {3}, ImageUrl = {4}, TitleEpisode = {5}, SeasonBefore = {6}, EpisodeBefore = {7}, Season = {8}, Episode = {9}, FirstAired = {10}, Overview = {11}, IsWatched = {12}, LastNotificationSeason = {13}, LastNotificationEpisode = {14}, Year = {15}]", Id, TraktId, TvDbId, Title, ImageUrl, TitleEpisode, SeasonBefore, EpisodeBefore, Season, Episode, FirstAired, Overview, IsWatched, LastNotificationSeason, LastNotificationEpisode, Year);
         }
     }
 }
