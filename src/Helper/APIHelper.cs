@@ -70,6 +70,16 @@ namespace FollowTvShowApp.Helper
             return episodesShowList;
         }
 
+        /// <summary>
+        /// GetEpisodesAsync for NextEpisode and RemoveEpisode: a failed request, null there, fails
+        /// the move with the message EpisodesActivity shows for it.
+        /// </summary>
+        private static async Task<List<EpisodesShow>> GetEpisodesForMoveAsync(int traktId, int seasonNum)
+        {
+            return await GetEpisodesAsync(traktId, seasonNum)
+                ?? throw new HttpRequestException(Android.App.Application.Context.GetString(Resource.String.sth_went_wrong2));
+        }
+
         public static async Task<List<SeasonSummary>> GetSeasonsAsync(int traktId)
         {
             return await myAPI.GetSeasonSummaries(traktId);
@@ -298,10 +308,7 @@ namespace FollowTvShowApp.Helper
             // other fields stay as they were.
             following.SeasonBefore = seasonNum;
             following.EpisodeBefore = episodeNum;
-            // GetEpisodesAsync returns null on a failed request; the move then fails with the
-            // message EpisodesActivity shows for it.
-            var episodesList = await GetEpisodesAsync(following.TraktId, seasonNum)
-                ?? throw new HttpRequestException(Android.App.Application.Context.GetString(Resource.String.sth_went_wrong2));
+            var episodesList = await GetEpisodesForMoveAsync(following.TraktId, seasonNum);
             if (episodesList.Exists(x => x.Number == (episodeNum + 1)))
             {
                 EpisodesShow newEpisodes = episodesList.Where(x => x.Number == (episodeNum + 1)).FirstOrDefault();
@@ -323,8 +330,7 @@ namespace FollowTvShowApp.Helper
                 var seasonList = await GetSeasonsAsync(following.TraktId);
                 if (seasonList.Exists(x => x.Number == (seasonNum + 1)))
                 {
-                    List<EpisodesShow> newEpisodeShowList = await GetEpisodesAsync(following.TraktId, seasonNum + 1)
-                        ?? throw new HttpRequestException(Android.App.Application.Context.GetString(Resource.String.sth_went_wrong2));
+                    List<EpisodesShow> newEpisodeShowList = await GetEpisodesForMoveAsync(following.TraktId, seasonNum + 1);
                     // A season listed before its episodes has no next episode yet, so the show
                     // keeps its current fields.
                     if (newEpisodeShowList.Count > 0)
@@ -369,8 +375,7 @@ namespace FollowTvShowApp.Helper
             Model.Following.Following following = SQLHelper.FindFollowing(traktId);
             following.SeasonBefore = seasonNum;
             following.EpisodeBefore = episodeNum;
-            var episodesList = await GetEpisodesAsync(following.TraktId, seasonNum)
-                ?? throw new HttpRequestException(Android.App.Application.Context.GetString(Resource.String.sth_went_wrong2));
+            var episodesList = await GetEpisodesForMoveAsync(following.TraktId, seasonNum);
             if (episodesList.Exists(x => x.Number == episodeNum))
             {
                 EpisodesShow newEpisodes = episodesList.Where(x => x.Number == episodeNum).FirstOrDefault();
@@ -399,8 +404,7 @@ namespace FollowTvShowApp.Helper
                 // listed episode, with EpisodeBefore = 0 meaning nothing was watched before it.
                 if (seasonList.Exists(x => x.Number == (seasonNum)))
                 {
-                    List<EpisodesShow> newEpisodeShowList = await GetEpisodesAsync(following.TraktId, seasonNum)
-                        ?? throw new HttpRequestException(Android.App.Application.Context.GetString(Resource.String.sth_went_wrong2));
+                    List<EpisodesShow> newEpisodeShowList = await GetEpisodesForMoveAsync(following.TraktId, seasonNum);
                     // A season with no episodes listed yet leaves the show's fields as they are.
                     if (newEpisodeShowList.Count > 0)
                     {
