@@ -53,7 +53,7 @@ namespace FollowTvShowApp.Tests
         {
             Start(typeof(TrendingActivity));
 
-            Assert.Equal(new[] { "The Lantern Keepers", "Marsh Keepers", "Copper Valley", "Orbit Diner", "Winter Relay" }, Column("listView1", "gridTextView").Select(x => x.Split('\n')[0]));
+            Assert.Equal(new[] { "The Lantern Keepers", "Marsh Keepers", "Copper Valley", "Orbit Diner", "Winter Relay", "Glass Harbor" }, Column("listView1", "gridTextView").Select(x => x.Split('\n')[0]));
             Assert.Equal(new[] { "https://img.example.com/350003/logo.png", null }, new[] { 2, 3 }.Select(row => Row<ImageView>("listView1", row, "gridTrendsImageView").ImageUri).Select(x => x == "" ? null : x));
 
             Instrumentation.RunOnMainSync(() => Find<ListView>("listView1").PerformItemClick(null, 2, 0));
