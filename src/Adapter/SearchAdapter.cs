@@ -51,11 +51,11 @@ namespace FollowTvShowApp.Adapter
         /// </summary>
         public override View GetView(int position, View convertView, ViewGroup parent)
         {
-            View author = convertView;
+            View view = convertView;
             LayoutInflater inflater = (LayoutInflater)context.GetSystemService(Context.LayoutInflaterService);
-            author = inflater.Inflate(Resource.Layout.grid_view_custom_layout, parent, false);
-            TextView titleText = author.FindViewById<TextView>(Resource.Id.gridTextView);
-            ImageView img = author.FindViewById<ImageView>(Resource.Id.gridImageView);
+            view = inflater.Inflate(Resource.Layout.grid_view_custom_layout, parent, false);
+            TextView titleText = view.FindViewById<TextView>(Resource.Id.gridTextView);
+            ImageView img = view.FindViewById<ImageView>(Resource.Id.gridImageView);
 
             titleText.SetTypeface(null, TypefaceStyle.Bold);
             // Title on the first line, localized year label and year on the second, e.g.
@@ -65,7 +65,7 @@ namespace FollowTvShowApp.Adapter
             // The poster is fetched asynchronously into the view; an empty or missing URL is
             // passed through unchanged.
             APIHelper.ShowImage(context, imgUrl[position], img);
-            return author;
+            return view;
         }
 
         public override int Count

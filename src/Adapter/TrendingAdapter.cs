@@ -48,17 +48,17 @@ namespace FollowTvShowApp.Adapter
         /// </summary>
         public override View GetView(int position, View convertView, ViewGroup parent)
         {
-            View author = convertView;
+            View view = convertView;
             LayoutInflater inflater = (LayoutInflater)context.GetSystemService(Context.LayoutInflaterService);
-            author = inflater.Inflate(Resource.Layout.grid_view_trends_custom_layout, parent, false);
-            TextView titleText = author.FindViewById<TextView>(Resource.Id.gridTextView);
-            ImageView img = author.FindViewById<ImageView>(Resource.Id.gridTrendsImageView);
+            view = inflater.Inflate(Resource.Layout.grid_view_trends_custom_layout, parent, false);
+            TextView titleText = view.FindViewById<TextView>(Resource.Id.gridTextView);
+            ImageView img = view.FindViewById<ImageView>(Resource.Id.gridTrendsImageView);
 
             titleText.SetTypeface(null, TypefaceStyle.Bold);
             // Row text is the title, a newline, then the localized year label and the year.
             titleText.Text = title[position] + "\n" + context.Resources.GetString(Resource.String.txt_year) + " :" + year[position];
             APIHelper.ShowImage(context, imgUrl[position], img);
-            return author;
+            return view;
         }
 
         public override int Count

@@ -75,10 +75,10 @@ namespace FollowTvShowApp.Helper
                         // the same episode is never announced twice.
                         if (latestAired != null && (latestAired.Season != show.LastNotificationSeason || latestAired.Number != show.LastNotificationEpisode))
                         {
-                            string seasonEpisode = string.Format(
+                            string contentTitle = string.Format(
                                 globalContext.Resources.GetString(Resource.String.notification_TitleEpisode),
                                 show.Title);
-                            string title = string.Format(
+                            string contentText = string.Format(
                                 globalContext.Resources.GetString(Resource.String.notification_DescEpisode),
                                 latestAired.Season,
                                 latestAired.Number,
@@ -126,8 +126,8 @@ namespace FollowTvShowApp.Helper
                                 channel.Dispose();
 
                                 Notification notification = new Notification.Builder(globalContext, id)
-                                    .SetContentTitle(seasonEpisode)
-                                    .SetContentText(title)
+                                    .SetContentTitle(contentTitle)
+                                    .SetContentText(contentText)
                                     .SetAutoCancel(true)
                                     .SetSmallIcon(Resource.Drawable.ic_onboot)
                                     .SetLargeIcon(BitmapFactory.DecodeResource(globalContext.Resources, Resource.Drawable.ic_launcher))
