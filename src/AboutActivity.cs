@@ -24,8 +24,6 @@ namespace FollowTvShowApp
             string fontUrlText = "https://fonts.google.com/specimen/Roboto?preview.text_type=custom";
             string designUrlText = "http://samrivera.example/";
 
-            // This element is never added to the page.
-            var element = new AndroidAboutPage.Element();
             // Each AddItem is followed by an AddWebsite for the same link, so every reference
             // shows as two rows.
             var aboutPage = new AndroidAboutPage.AboutPage(this)

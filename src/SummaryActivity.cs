@@ -133,8 +133,7 @@ namespace FollowTvShowApp
                 string img_path = "";
                 if (summary.Ids.Tvdb.HasValue)
                 {
-                    string img_path1 = await APIHelper.GetImgBannerFanart(summary.Ids.Tvdb.Value);
-                    img_path = img_path1;
+                    img_path = await APIHelper.GetImgBannerFanart(summary.Ids.Tvdb.Value);
                 }
 
                 APIHelper.ShowImage(this, img_path, img);

@@ -36,8 +36,7 @@ namespace FollowTvShowApp
                     dialog.Show();
                 }
 
-                var trendingTask = await APIHelper.GetTrendsAsync();
-                List<Trending> trendingList = trendingTask;
+                List<Trending> trendingList = await APIHelper.GetTrendsAsync();
 
                 trendingViewModels = new List<TrendingViewModel>();
                 // Poster URLs are fetched one show at a time, so load time grows with the length
@@ -78,7 +77,7 @@ namespace FollowTvShowApp
         {
             // The Trakt id comes from the adapter's item id and the TVDB id from the view model
             // list, so both must keep the same order.
-            int traktId = Convert.ToInt32((listView.Adapter as TrendingAdapter).GetItemId(e.Position));
+            int traktId = Convert.ToInt32(listView.Adapter.GetItemId(e.Position));
             int tvdbId = trendingViewModels[e.Position].TvDbId;
 
             Intent i = new Intent(this, typeof(SummaryActivity));

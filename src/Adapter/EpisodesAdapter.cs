@@ -177,9 +177,7 @@ namespace FollowTvShowApp.Adapter
                         SQLHelper.SaveChangesOptions(options);
                     }
 
-                    Following follow = new Following();
-
-                    follow = SQLHelper.FindFollowing(baseTraktId);
+                    Following follow = SQLHelper.FindFollowing(baseTraktId);
 
                     if (e.IsChecked)
                     {

@@ -102,7 +102,7 @@ namespace FollowTvShowApp.Helper
                             {
                                 // Below API 26 this return leaves the whole method, so no later
                                 // show is processed either.
-                                if ((int)Build.VERSION.SdkInt < 26)
+                                if (Build.VERSION.SdkInt < BuildVersionCodes.O)
                                 {
                                     return;
                                 }

@@ -178,7 +178,7 @@ namespace Android.OS
 {
     public class Bundle : Java.Lang.Object { }
 
-    public enum BuildVersionCodes { Tiramisu = 33 }
+    public enum BuildVersionCodes { O = 26, Tiramisu = 33 }
 
     public class Build
     {
