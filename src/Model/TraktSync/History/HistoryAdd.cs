@@ -16,7 +16,7 @@ namespace FollowTvShowApp.Model.TraktSync.History
         public string imdb { get; set; }
     }
 
-    public class Movy
+    public class Movie
     {
         public Ids ids { get; set; }
     }
@@ -27,7 +27,7 @@ namespace FollowTvShowApp.Model.TraktSync.History
     /// </summary>
     public class NotFound
     {
-        public IList<Movy> movies { get; set; }
+        public IList<Movie> movies { get; set; }
         public IList<object> shows { get; set; }
         public IList<object> seasons { get; set; }
         public IList<object> episodes { get; set; }
