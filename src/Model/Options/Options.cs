@@ -18,8 +18,8 @@ namespace FollowTvShowApp.Model.Options
 
         public override string ToString()
         {
-            // Only the first two arguments fill placeholders; the remaining ones are never printed
-            // by this format.
+            // The labels are out of line with the values: {2} to {4} print IsTraktSync,
+            // IsCreateUserCode and UserCode, and DeviceCode and AccessToken are never printed.
             return string.Format("[Options:Id = {0}, IsNotification = {1}IsTraktSyncIsCreateUserCodeuser_code = {2}device_code {3}access_token {4}]", Id, IsNotification, IsTraktSync, IsCreateUserCode, UserCode, DeviceCode, AccessToken);
         }
     }
